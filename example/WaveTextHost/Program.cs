@@ -31,16 +31,15 @@ namespace WaveTextHost
             Console.WriteLine(info.DisplayName + " " + info.Version + " by " + info.Author + ", " + info.Copyright + ", " + info.WebsiteUri);
 
             string input = args.Skip(1).FirstOrDefault(a => !a.Contains("="));
-            Surface source = new Surface(400, 300);
+            Bitmap image = input == null ? null : new Bitmap(input);
+            Surface source = image == null ? new Surface(400, 300) : new Surface(image.Width, image.Height);
             using (Graphics g = Graphics.FromImage(source.CreateAliasedBitmap()))
             {
-                g.Clear(Color.White);
-            }
-            if (input != null)
-            {
-                Bitmap image = new Bitmap(input);
-                source = new Surface(image.Width, image.Height);
-                using (Graphics g = Graphics.FromImage(source.CreateAliasedBitmap()))
+                if (image == null)
+                {
+                    g.Clear(Color.White);
+                }
+                else
                 {
                     g.DrawImage(image, source.Bounds);
                 }
