@@ -155,24 +155,24 @@ namespace WaveTextEffect
         }
         protected override void OnSetRenderInfo(PropertyBasedEffectConfigToken newToken, RenderArgs dstArgs, RenderArgs srcArgs)
         {
-            Amount1 = (string)((StringProperty)newToken.GetProperty(PropertyNames.Amount1)).Value;
-            FontFamily ff = (FontFamily)((StaticListChoiceProperty)newToken.GetProperty(PropertyNames.Amount2)).Value;
+            Amount1 = (string)newToken.GetProperty(PropertyNames.Amount1).Value;
+            FontFamily ff = (FontFamily)newToken.GetProperty(PropertyNames.Amount2).Value;
             Amount2 = new FontFamily(ff.Name);
-            Amount3 = (int)((Int32Property)newToken.GetProperty(PropertyNames.Amount3)).Value;
-            Amount4 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount4)).Value;
-            Amount5 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount5)).Value;
-            Amount6 = (int)((Int32Property)newToken.GetProperty(PropertyNames.Amount6)).Value;
-            Amount7 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount7)).Value;
-            Amount8 = (Pair<double, double>)((DoubleVectorProperty)newToken.GetProperty(PropertyNames.Amount8)).Value;
-            Amount9 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount9)).Value;
-            Amount10 = (int)((Int32Property)newToken.GetProperty(PropertyNames.Amount10)).Value;
-            Amount11 = (int)((Int32Property)newToken.GetProperty(PropertyNames.Amount11)).Value;
-            Amount12 = (int)((Int32Property)newToken.GetProperty(PropertyNames.Amount12)).Value;
-            Amount13 = (int)((Int32Property)newToken.GetProperty(PropertyNames.Amount13)).Value;
-            Amount14 = (double)((DoubleProperty)newToken.GetProperty(PropertyNames.Amount14)).Value;
-            Amount15 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount15)).Value;
-            Amount16 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount16)).Value;
-            Amount17 = (bool)((BooleanProperty)newToken.GetProperty(PropertyNames.Amount17)).Value;
+            Amount3 = (int)newToken.GetProperty(PropertyNames.Amount3).Value;
+            Amount4 = (bool)newToken.GetProperty(PropertyNames.Amount4).Value;
+            Amount5 = (bool)newToken.GetProperty(PropertyNames.Amount5).Value;
+            Amount6 = (int)newToken.GetProperty(PropertyNames.Amount6).Value;
+            Amount7 = (bool)newToken.GetProperty(PropertyNames.Amount7).Value;
+            Amount8 = (Pair<double, double>)newToken.GetProperty(PropertyNames.Amount8).Value;
+            Amount9 = (bool)newToken.GetProperty(PropertyNames.Amount9).Value;
+            Amount10 = (int)newToken.GetProperty(PropertyNames.Amount10).Value;
+            Amount11 = (int)newToken.GetProperty(PropertyNames.Amount11).Value;
+            Amount12 = (int)newToken.GetProperty(PropertyNames.Amount12).Value;
+            Amount13 = (int)newToken.GetProperty(PropertyNames.Amount13).Value;
+            Amount14 = (double)newToken.GetProperty(PropertyNames.Amount14).Value;
+            Amount15 = (bool)newToken.GetProperty(PropertyNames.Amount15).Value;
+            Amount16 = (bool)newToken.GetProperty(PropertyNames.Amount16).Value;
+            Amount17 = (bool)newToken.GetProperty(PropertyNames.Amount17).Value;
             base.OnSetRenderInfo(newToken, dstArgs, srcArgs);
         }
 
@@ -199,7 +199,7 @@ namespace WaveTextEffect
             Graphics g = new RenderArgs(dst).Graphics;
             g.TextRenderingHint = TextRenderingHint.AntiAlias;
             g.Clip = new Region(rect);
-            g.TranslateTransform((float)doPointX, (float)doPointY);
+            g.TranslateTransform(doPointX, doPointY);
             int count = Amount1.Length; //文字数
             string[] Str = new string[Amount10 * Amount1.Length];
             int doFontSize = 0; //文字の大きさ
@@ -237,7 +237,7 @@ namespace WaveTextEffect
                 }
                 for (int i = 0; i < length; i++)
                 {
-                    theta += (double)Amount13;
+                    theta += Amount13;
                     double Radian = Math.PI * theta / rate_width;
                     if (this.Amount16 && this.Amount17 == false)
                     {
