@@ -205,10 +205,10 @@ namespace WaveTextEffect
             int doFontSize = 0; //文字の大きさ
             int rate_widths = 0;//変換比率用
             int rate_width = Amount11 / 2;
-            int rate_heught = Amount12 / 2;
+            int rate_height = Amount12 / 2;
             double theta = 0.0;
             int length = 0;
-            string comPorn = "";
+            string repeatedText = "";
             int rebuff = Amount6;
             string dontfont1 = " You can not use Font-";
             string dontfont2 = " . \n It does not support FontStyle-Regular.\n Changes Font-Arial";
@@ -228,12 +228,12 @@ namespace WaveTextEffect
             {
                 for (int ab = 0; ab < Amount10; ab++)
                 {
-                    comPorn += Amount1;
+                    repeatedText += Amount1;
                 }
                 length = count * Amount10;
                 for (int c = 0; c < length; c++)
                 {
-                    Str[c] = comPorn.Substring(c, 1);
+                    Str[c] = repeatedText.Substring(c, 1);
                 }
                 for (int i = 0; i < length; i++)
                 {
@@ -243,10 +243,10 @@ namespace WaveTextEffect
                     {
                         if (i < (length / 2))
                         {
-                            rate_widths = rate_heught * 2 * i / length;
+                            rate_widths = rate_height * 2 * i / length;
                             if (this.Amount15 == false)
                             {
-                                rate_widths = rate_heught;
+                                rate_widths = rate_height;
                             }
                             if (rebuff >= Amount3)
                             {
@@ -275,10 +275,10 @@ namespace WaveTextEffect
                         }
                         if (i >= (length / 2))
                         {
-                            rate_widths = rate_heught * 2 * (length - i) / length;
+                            rate_widths = rate_height * 2 * (length - i) / length;
                             if (this.Amount15 == false)
                             {
-                                rate_widths = rate_heught;
+                                rate_widths = rate_height;
                             }
                             if (rebuff >= Amount3)
                             {
@@ -314,10 +314,10 @@ namespace WaveTextEffect
                     {
                         if (i < (length / 2))
                         {
-                            rate_widths = rate_heught * 2 * (length / 2 - i) / length;
+                            rate_widths = rate_height * 2 * (length / 2 - i) / length;
                             if (this.Amount15 == false)
                             {
-                                rate_widths = rate_heught;
+                                rate_widths = rate_height;
                             }
                             if (rebuff >= Amount3)
                             {
@@ -346,10 +346,10 @@ namespace WaveTextEffect
                         }
                         if (i >= (length / 2))
                         {
-                            rate_widths = rate_heught * 2 * (i - length / 2) / length;
+                            rate_widths = rate_height * 2 * (i - length / 2) / length;
                             if (this.Amount15 == false)
                             {
-                                rate_widths = rate_heught;
+                                rate_widths = rate_height;
                             }
                             if (rebuff >= Amount3)
                             {
@@ -379,10 +379,10 @@ namespace WaveTextEffect
                     }
                     if (this.Amount16 == false && this.Amount17 == false)
                     {
-                        rate_widths = rate_heught * i / length;
+                        rate_widths = rate_height * i / length;
                         if (Amount15 == false)
                         {
-                            rate_widths = rate_heught;
+                            rate_widths = rate_height;
                         }
                         if (rate_widths < 0)
                         {
@@ -415,10 +415,10 @@ namespace WaveTextEffect
                     }
                     if (this.Amount16 == false && this.Amount17)
                     {
-                        rate_widths = rate_heught * (length - i) / length;
+                        rate_widths = rate_height * (length - i) / length;
                         if (Amount15 == false)
                         {
-                            rate_widths = rate_heught;
+                            rate_widths = rate_height;
                         }
                         if (rate_widths < 0)
                         {
@@ -451,29 +451,29 @@ namespace WaveTextEffect
                     }
                     int position = (int)theta;
                     int depth = (int)(rate_widths * Math.Sin(Radian + Amount14));
-                    Font fontname = new Font(Amount2, doFontSize);
+                    Font font = new Font(Amount2, doFontSize);
                     #region fontstyle
                     if (Amount4 == false && Amount5)
                     {
-                        fontname = new Font(Amount2, doFontSize, FontStyle.Italic);
+                        font = new Font(Amount2, doFontSize, FontStyle.Italic);
                     }
                     if (Amount4 && Amount5 == false)
                     {
-                        fontname = new Font(Amount2, doFontSize, FontStyle.Bold);
+                        font = new Font(Amount2, doFontSize, FontStyle.Bold);
                     }
                     if (Amount4 && Amount5)
                     {
-                        fontname = new Font(Amount2, doFontSize, FontStyle.Bold | FontStyle.Italic);
+                        font = new Font(Amount2, doFontSize, FontStyle.Bold | FontStyle.Italic);
                     }
                     #endregion
-                    Size size = TextRenderer.MeasureText(Str[i], fontname);
+                    Size size = TextRenderer.MeasureText(Str[i], font);
                     if (Amount9)
                     {
-                        g.DrawString(Str[i], fontname, br, -size.Height / 2 - depth, position - size.Width / 2);
+                        g.DrawString(Str[i], font, br, -size.Height / 2 - depth, position - size.Width / 2);
                     }
                     else
                     {
-                        g.DrawString(Str[i], fontname, br, position - size.Width / 2, -size.Height / 2 - depth);
+                        g.DrawString(Str[i], font, br, position - size.Width / 2, -size.Height / 2 - depth);
                     }
                 }
             }
