@@ -129,7 +129,6 @@ namespace WaveTextEffect
             configUI.SetPropertyControlValue(PropertyNames.Amount8, ControlInfoPropertyNames.SliderSmallChangeY, 0.05);
             configUI.SetPropertyControlValue(PropertyNames.Amount8, ControlInfoPropertyNames.SliderLargeChangeY, 0.25);
             configUI.SetPropertyControlValue(PropertyNames.Amount8, ControlInfoPropertyNames.UpDownIncrementY, 0.01);
-            {
             Surface surface = this.EnvironmentParameters.SourceSurface;
             Bitmap src_bitmap = surface.CreateAliasedBitmap();
             ImageResource ir = ImageResource.FromImage(src_bitmap);
@@ -151,7 +150,6 @@ namespace WaveTextEffect
             configUI.SetPropertyControlValue(PropertyNames.Amount17, ControlInfoPropertyNames.DisplayName, string.Empty);
             configUI.SetPropertyControlValue(PropertyNames.Amount17, ControlInfoPropertyNames.Description, "Reverse");
             return configUI;
-            }
         }
         protected override void OnSetRenderInfo(PropertyBasedEffectConfigToken newToken, RenderArgs dstArgs, RenderArgs srcArgs)
         {
@@ -187,8 +185,7 @@ namespace WaveTextEffect
 
         private void Render(Surface dst, Surface src, Rectangle rect)
         {
-            Rectangle bounds = dst.Bounds;
-            int width = bounds.Right;
+            int width = dst.Bounds.Right;
             int height = dst.Bounds.Bottom;
             double Amount8_1 = (Amount8.First + 1) / 2;
             double Amount8_2 = (Amount8.Second + 1) / 2;
